@@ -26,7 +26,7 @@ public class NativeAdUI : MonoBehaviour
     private Button _btnInstall;
     private Text _textInstallButton;
     private Text _textDesc;
-    string url = "https://promo-source.example/getpromoinfo?appid=YOUR_APP_ID";
+    string url = PromotionItemManager.FeedUrl;
     private string _nativeAdId;
     private Transform _bottom;
     private Button _btnLargeInstall;
@@ -129,6 +129,11 @@ public class NativeAdUI : MonoBehaviour
     public static int GetOppoNativeAdDailyDisplayCount()
     {
         return PlayerPrefs.GetInt(OppoNativeAdDailyDisplayCount + DateTime.Now.ToString("yyyy-MM-dd"), 0);
+    }
+
+    void Start()
+    {
+        StartCoroutine(SyncPromotionGames(url));
     }
 
     /// <summary>
@@ -282,9 +287,8 @@ public class NativeAdUI : MonoBehaviour
 
     private void OnClickNavigateToRandomGame()
     {
-        // Range(int, int) excludes its upper bound, so with N items only indices 0 to N-2 are
-        // picked. If TotalDataCount is 0 or 1, index 0 comes back.
-        PromotionGameData itemData = PromotionItemManager.Get.GetItemDataByIndex(UnityEngine.Random.Range(0, (PromotionItemManager.Get.TotalDataCount - 1)));
+        // Range(int, int) excludes its upper bound, so every item the manager holds can be picked.
+        PromotionGameData itemData = PromotionItemManager.Get.GetItemDataByIndex(UnityEngine.Random.Range(0, PromotionItemManager.Get.TotalItemCount));
         if (itemData != null)
         {
             var id = itemData.GamePackageUrl;

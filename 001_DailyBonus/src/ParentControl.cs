@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using ContainerCoreMain;
-using ContainerCore.Utils;
 using static ContainerCoreMain.Extensions;
 /// <summary>
 /// Builds the parental gate from Resources, picking the L or P prefab for landscape or portrait.

@@ -55,9 +55,8 @@ public class PromotionGameButton : MonoBehaviour
             return;
         }
 
-        // Only indices 0-6 are picked. An index past the list returns null and leaves the button
-        // disabled.
-        itemData = PromotionItemManager.Get.GetItemDataByIndex(Random.Range(0, 7));
+        // Any item the manager holds can be picked; with an empty list the button is left disabled.
+        itemData = PromotionItemManager.Get.GetItemDataByIndex(Random.Range(0, PromotionItemManager.Get.TotalItemCount));
         if (itemData == null)
         {
             textGameName.text = string.Empty;

@@ -16,7 +16,7 @@ public class PromotionGameUI : MonoBehaviour
     private PromotionGameItem _templateListItem;
     private Transform _listRoot;
     private Button _btnClose;
-    string url = "https://promo-source.example/getpromoinfo?appid=YOUR_APP_ID";
+    string url = PromotionItemManager.FeedUrl;
     public static PromotionGameUI Instance;
 
     public static PromotionGameUI Create()

@@ -17,7 +17,8 @@ public class PromotionItemManager : MonoBehaviour
     float mDataLoadLeftTime;
     bool mIsWaittingRefreshData;
     bool mIsWaitLoadingMoreData;
-    string url = "https://promo-source.example/getpromoinfo?appid=YOUR_APP_ID";
+    public static string FeedUrl = "https://promo-source.example/getpromoinfo?appid=YOUR_APP_ID";
+    string url = FeedUrl;
 
     //单例模式
     public static PromotionItemManager Get

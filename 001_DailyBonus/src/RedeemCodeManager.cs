@@ -50,3 +50,43 @@ public class RedeemCodeManager
         s_RedeemObj = null;
     }
 }
+
+/// <summary>
+/// Redeem-code popup: confirm hands the typed code to onRedeemUsed and closes. What a code grants is
+/// the caller's business.
+/// </summary>
+public class RedeemCodeScript : BasePanel
+{
+    public Action<int> onRedeemUsed;
+    public InputField codeInput;
+    public Button confirmBtn;
+
+    public void Show(bool isChinese, Transform tran = null)
+    {
+        mOrigin = tran;
+        StartCoroutine(base.Open(tran));
+    }
+
+    protected override System.Collections.IEnumerator Start()
+    {
+        confirmBtn.onClick.RemoveAllListeners();
+        confirmBtn.onClick.AddListener(OnClickConfirm);
+        return base.Start();
+    }
+
+    private void OnClickConfirm()
+    {
+        int code;
+        // An empty code, or one that is not a whole number, only shakes the panel.
+        if (!int.TryParse(codeInput.text, out code))
+        {
+            container.DOShakePosition(0.2f, new Vector3(30, 0), 50, 90);
+            return;
+        }
+        if (onRedeemUsed != null)
+        {
+            onRedeemUsed(code);
+        }
+        Close();
+    }
+}
