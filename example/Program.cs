@@ -48,6 +48,7 @@ static class Program
                 lines.CompleteAdding();
             }) { IsBackground = true }.Start();
 
+            Console.WriteLine("feed server: " + feed.BaseUrl);
             Console.WriteLine(Help);
             while (!lines.IsCompleted)
             {
