@@ -362,7 +362,7 @@ end, setmetatable({}, {__mode = 'v'})";
                 if (m is MethodInfo mi && mi.ReturnType == typeof(void)) return 0;
                 return PushResult(L, r);
             }
-            return LuaDLL.Lua.luaL_error(L, $"invalid arguments to {type}.{methods.FirstOrDefault()?.Name}!");
+            return LuaDLL.Lua.luaL_error(L, $"invalid arguments to {type}{(methods.FirstOrDefault() is MethodInfo method ? "." + method.Name : " constructor")}!");
         };
 
         int Write(IntPtr L)
