@@ -302,14 +302,15 @@ end, setmetatable({}, {__mode = 'v'})";
             IntPtr L = l.Handle;
             const BindingFlags inst = BindingFlags.Public | BindingFlags.Instance, stat = BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy;
             IEnumerable<MethodBase> methods = t.GetMethods(inst).Where(m => !m.IsSpecialName && !m.ContainsGenericParameters);
-            if (InternalGlobals.extensionMethodMap.TryGetValue(t, out var ext)) methods = methods.Concat(ext);
+            for (var b = t; b != null; b = b.BaseType)
+                if (InternalGlobals.extensionMethodMap.TryGetValue(b, out var ext)) methods = methods.Concat(ext);
             Utils.BeginObjectRegister(t, L, this, 1, 0, 0, 0);
             foreach (var g in methods.GroupBy(m => m.Name)) Utils.RegisterFunc(L, Utils.METHOD_IDX, g.Key, Invoker(t, g.ToArray()));
             if (typeof(Delegate).IsAssignableFrom(t)) Utils.RegisterFunc(L, Utils.OBJ_META_IDX, "__call", Invoker(t, t.GetMethod("Invoke")));
             foreach (var p in t.GetProperties(inst).Where(p => p.GetIndexParameters().Length == 0))
             {
                 if (p.CanRead) Utils.RegisterFunc(L, Utils.GETTER_IDX, p.Name, x => PushResult(x, p.GetValue(FastGetCSObj(x, 1))));
-                if (p.CanWrite) Utils.RegisterFunc(L, Utils.SETTER_IDX, p.Name, x => { p.SetValue(FastGetCSObj(x, 1), GetObject(x, 2, p.PropertyType)); return 0; });
+                if (p.GetSetMethod() != null) Utils.RegisterFunc(L, Utils.SETTER_IDX, p.Name, x => { p.SetValue(FastGetCSObj(x, 1), GetObject(x, 2, p.PropertyType)); return 0; });
             }
             foreach (var f in t.GetFields(inst))
             {
@@ -324,7 +325,7 @@ end, setmetatable({}, {__mode = 'v'})";
             foreach (var p in t.GetProperties(stat).Where(p => p.GetIndexParameters().Length == 0))
             {
                 if (p.CanRead) Utils.RegisterFunc(L, Utils.CLS_GETTER_IDX, p.Name, x => PushResult(x, p.GetValue(null)));
-                if (p.CanWrite) Utils.RegisterFunc(L, Utils.CLS_SETTER_IDX, p.Name, x => { p.SetValue(null, GetObject(x, 1, p.PropertyType)); return 0; });
+                if (p.GetSetMethod() != null) Utils.RegisterFunc(L, Utils.CLS_SETTER_IDX, p.Name, x => { p.SetValue(null, GetObject(x, 1, p.PropertyType)); return 0; });
             }
             foreach (var f in t.GetFields(stat))
             {
