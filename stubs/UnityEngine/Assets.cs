@@ -59,8 +59,6 @@ namespace UnityEngine
             return block;
         }
 
-        public Color GetPixel(int x, int y) => pixels[y * width + x];
-        public void SetPixel(int x, int y, Color color) => pixels[y * width + x] = color;
         public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
         public void Apply() { }
     }
@@ -68,7 +66,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; internal set; }
-        public Rect rect => new Rect(0, 0, texture.width, texture.height);
     }
 
     public class Font : Object { }

@@ -60,7 +60,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         Vector3 euler;
-        public static Quaternion identity => default;
         public static Quaternion Euler(Vector3 e) => new Quaternion { euler = e };
         public Vector3 eulerAngles { get => euler; set => euler = value; }
         public override string ToString() => euler.ToString();

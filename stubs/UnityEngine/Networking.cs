@@ -10,7 +10,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         public byte[] data { get; internal set; } = new byte[0];
-        public string text => System.Text.Encoding.UTF8.GetString(data);
     }
 
     public class DownloadHandlerTexture : DownloadHandler
@@ -26,7 +25,6 @@ namespace UnityEngine.Networking
         static readonly List<Task> pending = new List<Task>();
         readonly HttpRequestMessage request;
 
-        public string url { get; }
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
         public int timeout;
         public long responseCode { get; private set; }
@@ -36,7 +34,6 @@ namespace UnityEngine.Networking
 
         UnityWebRequest(string url)
         {
-            this.url = url;
             request = new HttpRequestMessage(HttpMethod.Get, url);
         }
 

@@ -22,7 +22,6 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static void Destroy(Object obj) { if (obj) Engine.destroyQueue.Add(obj); }
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
@@ -178,7 +177,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Quaternion rotation { get => localRotation; set => localRotation = value; }
         public Vector3 lossyScale => mParent ? Vector3.Scale(mParent.lossyScale, localScale) : localScale;
 
         public Vector3 position

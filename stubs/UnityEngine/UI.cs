@@ -10,7 +10,6 @@ namespace UnityEngine.Events
     {
         List<Action> listeners = new List<Action>();
         public void AddListener(Action call) => listeners.Add(call);
-        public void RemoveListener(Action call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToList()) l(); }
 
@@ -28,7 +27,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public GameObject pointerPress;
-        public Vector2 position;
     }
 
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
@@ -43,7 +41,7 @@ namespace UnityEngine.EventSystems
         {
             var graphic = go ? go.GetComponent<UI.Graphic>() : null;
             if (!go || !go.activeInHierarchy || graphic && !graphic.raycastTarget) return false;
-            var data = new PointerEventData { pointerPress = go, position = go.transform.position };
+            var data = new PointerEventData { pointerPress = go };
             Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
