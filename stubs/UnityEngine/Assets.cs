@@ -130,6 +130,7 @@ namespace UnityEngine
     {
         public static readonly List<string> roots = new List<string> { Path.Combine(AppContext.BaseDirectory, "Resources") };
         internal static readonly Dictionary<(Type, string), Object> cache = new Dictionary<(Type, string), Object>();
+        static readonly Dictionary<string, Type> componentTypes = new Dictionary<string, Type>();
 
         static readonly Dictionary<Type, string[]> extensions = new Dictionary<Type, string[]>
         {
@@ -188,7 +189,8 @@ namespace UnityEngine
             if (keys.Contains("components"))
                 foreach (var type in data["components"].Keys)
                 {
-                    var t = typeof(Resources).Assembly.GetTypes().First(x => typeof(Component).IsAssignableFrom(x) && (x.FullName == type || x.Name == type));
+                    if (!componentTypes.TryGetValue(type, out var t))
+                        componentTypes[type] = t = typeof(Resources).Assembly.GetTypes().First(x => typeof(Component).IsAssignableFrom(x) && (x.FullName == type || x.Name == type));
                     var c = (Component)Activator.CreateInstance(t, true);
                     go.Attach(c);
                     fields.Add((c, data["components"][type]));
