@@ -158,7 +158,7 @@ public class PromotionTests : SceneTest
     }
 
     [Fact]
-    public void NativeAdRetriesANarrowImageThreeTimesStopsAt404AndCountsEachShow()
+    public void NativeAdRetriesANarrowOrUnreachableImageThreeTimesStopsAt404AndCountsEachShow()
     {
         Manager();
         var panel = NativeAdUI.Create();
@@ -171,7 +171,15 @@ public class PromotionTests : SceneTest
         Engine.Run(0.5f);
         Assert.Equal((5, 3), (Count("获取图片 "), Count("SyncAdImage Retry")));
         Assert.Contains("missing.png    Error: 404", Printed);
-        Assert.Equal(2, NativeAdUI.GetOppoNativeAdDailyDisplayCount());
+
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        int closedPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        panel.ShowNativeAd("ad10#m4#Offline#http://localhost:" + closedPort + "/ad.png#Offline");
+        Engine.Run(0.5f);
+        Assert.Equal((9, 6), (Count("获取图片 "), Count("SyncAdImage Retry")));
+        Assert.Equal(3, NativeAdUI.GetOppoNativeAdDailyDisplayCount());
     }
 
     [Fact]

@@ -239,7 +239,7 @@ public class NativeAdUI : MonoBehaviour
                 yield break;
             }
 
-            var tex = DownloadHandlerTexture.GetContent(web);
+            var tex = web.isNetworkError ? null : DownloadHandlerTexture.GetContent(web);
             if (tex && tex.width >= 64)
             {
                 _rawImage.texture = tex;

@@ -118,8 +118,8 @@ public class ParentControlScript : BasePanel
                     else
                     {
 
-                        // On a wrong entry, the panel shakes and then clears both the shown text
-                        // and the stored digits.
+                        // On a wrong entry, the panel shakes and then clears the shown text, the
+                        // stored digits and any taps made during the shake.
                         container.DOShakePosition(0.2f, new Vector3(30, 0), 50, 90).OnComplete(() =>
                         {
                             PlaySound("wrong");
@@ -128,6 +128,7 @@ public class ParentControlScript : BasePanel
                                 displayText[j].text = string.Empty;
                             }
                             displayNums = new int[] { -1, -1, -1 };
+                            clickCount = 0;
                         });
                     }
                 }

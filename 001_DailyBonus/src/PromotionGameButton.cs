@@ -12,6 +12,7 @@ public class PromotionGameButton : MonoBehaviour
     private RawImage rawImage;  //游戏icon
     private Text textGameName;  //游戏名称
     PromotionGameData itemData;
+    Texture2D loadedIcon;  //上次下载的icon
     Button btnNavigate;
 
     private void Awake()
@@ -78,7 +79,12 @@ public class PromotionGameButton : MonoBehaviour
                 yield return web.SendWebRequest();
                 if (web.responseCode == 200)
                 {
-                    rawImage.texture = DownloadHandlerTexture.GetContent(web);
+                    // Frees the icon this button downloaded before; the prefab's own texture is kept.
+                    if (loadedIcon != null)
+                    {
+                        Destroy(loadedIcon);
+                    }
+                    rawImage.texture = loadedIcon = DownloadHandlerTexture.GetContent(web);
                     // The button becomes clickable again only once an icon has loaded.
                     btnNavigate.interactable = true;
                 }

@@ -74,7 +74,7 @@ public class PromotionGameUI : MonoBehaviour
             //判断连接是否发生错误
             if (www.isHttpError)
             {
-
+                Debug.Log("服务器错误" + www.responseCode);
             }
             //接收返回
             else
@@ -86,6 +86,8 @@ public class PromotionGameUI : MonoBehaviour
 
                     JsonData jsonData = JsonMapper.ToObject(jsonStr);
                     JsonData infoData = jsonData["info"];
+                    // Each successful load replaces the shared manager list, so the rows read this feed.
+                    PromotionItemManager.Get.ClearData();
                     for (int i = 0; i < infoData.Count; i++)
                     {
                         JsonData gameJson = infoData[i];
@@ -94,8 +96,6 @@ public class PromotionGameUI : MonoBehaviour
                         data.GameName = gameJson["Description"].ToString();
                         data.GamePackageUrl = gameJson["Tag"].ToString();
                         data.GamePath = gameJson["PromoUrl"].ToString();
-                        // Every successful load appends to the shared manager list, so reopening
-                        // after a destroy adds the same entries again.
                         PromotionItemManager.Get.AddData(data);
                     }
 
@@ -126,12 +126,12 @@ public class PromotionGameUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the screen when every icon has arrived, so it can be reused through Open. If any icon
-    /// is missing, the screen is destroyed and will be rebuilt later.
+    /// Hides the screen when every icon has arrived, so it can be reused through Open. If the feed
+    /// gave nothing or any icon is missing, the screen is destroyed and will be rebuilt later.
     /// </summary>
     private void OnClickClose()
     {
-        if (PromotionItemManager.Get.DownloadIconCount == PromotionItemManager.Get.TotalDataCount)
+        if (PromotionItemManager.Get.TotalDataCount > 0 && PromotionItemManager.Get.DownloadIconCount == PromotionItemManager.Get.TotalDataCount)
         {
             gameObject.SetActive(false);
         }

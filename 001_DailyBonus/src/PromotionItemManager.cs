@@ -70,6 +70,7 @@ public class PromotionItemManager : MonoBehaviour
 
                     JsonData jsonData = JsonMapper.ToObject(jsonStr);
                     JsonData infoData = jsonData["info"];
+                    mItemDataList.Clear();
                     for (int i = 0; i < infoData.Count; i++)
                     {
                         JsonData gameJson = infoData[i];
@@ -137,5 +138,10 @@ public class PromotionItemManager : MonoBehaviour
     public void AddData(PromotionGameData itemData)
     {
         mItemDataList.Add(itemData);
+    }
+
+    public void ClearData()
+    {
+        mItemDataList.Clear();
     }
 }

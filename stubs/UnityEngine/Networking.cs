@@ -14,7 +14,9 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerTexture : DownloadHandler
     {
-        public static Texture2D GetContent(UnityWebRequest www) => Texture2D.Decode(www.downloadHandler.data);
+        // As in the engine, a request that failed on the network has no content to read.
+        public static Texture2D GetContent(UnityWebRequest www) =>
+            www.isNetworkError ? throw new InvalidOperationException(www.error) : Texture2D.Decode(www.downloadHandler.data);
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }

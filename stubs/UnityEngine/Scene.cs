@@ -376,7 +376,7 @@ namespace UnityEngine
                 var go = o as GameObject;
                 if (go == null)
                 {
-                    var c = (Component)o;
+                    if (!(o is Component c)) { o.destroyed = true; continue; }
                     if (c is Transform) go = c.gameObject;
                     else
                     {
