@@ -70,7 +70,7 @@ public class PromotionItemManager : MonoBehaviour
 
                     JsonData jsonData = JsonMapper.ToObject(jsonStr);
                     JsonData infoData = jsonData["info"];
-                    mItemDataList.Clear();
+                    Get.ClearData();
                     for (int i = 0; i < infoData.Count; i++)
                     {
                         JsonData gameJson = infoData[i];
