@@ -20,7 +20,7 @@ public class ClaimCoinManager
 		}
 
 		string resPath = isLandscape ? "ClaimCoinL" : "ClaimCoinP";
-		GameObject go = Object.Instantiate(Resources.Load<GameObject>(resPath)) as GameObject;
+		GameObject go = Object.Instantiate(Resources.Load<GameObject>(resPath));
 		ClaimCoinScript s = go.GetComponent<ClaimCoinScript>();
 		s.transform.SetParent(renderCanvas.transform);
 		s.transform.localScale = Vector3.one;
@@ -198,8 +198,8 @@ public class ClaimCoinScript : BasePanel
 		// The texture is reloaded only when its name disagrees with the language or readiness, not
 		// every frame. Example: ready in Chinese loads "ads_cn", not ready loads "ads_s_cn".
 		bool isVideoTexCN = videoIcon.texture.name.Contains("_cn");
-        bool isVideoTexS = !(videoIcon.texture.name.Contains("_s"));
-		if (isVideoTexCN != I18N.isChinese || isVideoTexS != isNetworkOK)
+        bool isVideoTexReady = !videoIcon.texture.name.Contains("_s");
+		if (isVideoTexCN != I18N.isChinese || isVideoTexReady != isNetworkOK)
 		{
 			videoIcon.texture = Resources.Load<Texture2D>("ClaimCoin/ads" + (!isNetworkOK ? "_s" : string.Empty) + (I18N.isChinese ? "_cn" : string.Empty));
 		}
