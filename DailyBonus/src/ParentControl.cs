@@ -23,9 +23,9 @@ public class ParentControlManager
 
         var isChinese = WJChannelUtils.GetLanguageByChannel() == SystemLanguage.Chinese;
         var path = isLandscape ? "ParentControlL" : "ParentControlP";
-        var item = Resources.Load<GameObject>(path);
-        GameObject template = UnityEngine.Object.Instantiate(item);
-        ParentControlScript script = template.GetComponent<ParentControlScript>();
+        var prefab = Resources.Load<GameObject>(path);
+        GameObject go = UnityEngine.Object.Instantiate(prefab);
+        ParentControlScript script = go.GetComponent<ParentControlScript>();
         script.transform.SetParent(renderCanvas.transform);
         script.transform.localScale = Vector3.one;
         script.transform.localPosition = Vector3.zero;
@@ -74,7 +74,6 @@ public class ParentControlScript : BasePanel
         // Chinese uses wider spacing between the three number words.
         var format = I18N.isChinese ? "{0}         {1}         {2}" : "{0}     {1}     {2}";
         targetTexts.text = string.Format(format, I18N.Get("NUM_" + targetNums[0]), I18N.Get("NUM_" + targetNums[1]), I18N.Get("NUM_" + targetNums[2]));
-        var format1 = "{0}      {1}      {2}";
         for (int i = 0; i < numBtns.Length; i++)
         {
             numBtns[i].gameObject.OnUpClick((go, data) =>
@@ -96,11 +95,7 @@ public class ParentControlScript : BasePanel
                     {
                         // Wraps any existing OnClosed so OnValidated(true) runs first, and then
                         // the old handler runs.
-                        Action temp = null;
-                        if (OnClosed != null)
-                        {
-                            temp = OnClosed;
-                        }
+                        Action previousOnClosed = OnClosed;
                         OnClosed = () =>
                         {
                             if (OnValidated != null)
@@ -108,9 +103,9 @@ public class ParentControlScript : BasePanel
                                 PlaySound("award");
                                 OnValidated(true);
                             }
-                            if (temp != null)
+                            if (previousOnClosed != null)
                             {
-                                temp();
+                                previousOnClosed();
                             }
                         };
                         Close();
@@ -137,15 +132,15 @@ public class ParentControlScript : BasePanel
         return base.Start();
     }
 
-    string GetDisplay(int inx)
+    string GetDisplay(int index)
     {
-        if (displayNums[inx] == -1)
+        if (displayNums[index] == -1)
         {
             return " ";
         }
         else
         {
-            return displayNums[inx].ToString();
+            return displayNums[index].ToString();
         }
     }
 
@@ -171,8 +166,7 @@ public class ParentControlScript : BasePanel
         var result = new int[3];
         for (int i = 0; i < result.Length; i++)
         {
-            var t = UnityEngine.Random.Range(0, 10);
-            result[i] = t;
+            result[i] = UnityEngine.Random.Range(0, 10);
         }
         return result;
     }

@@ -28,8 +28,8 @@ public class RedeemCodeManager
 
         var isChinese = WJChannelUtils.GetLanguageByChannel() == SystemLanguage.Chinese;
         var path = isLandscape ? "RedeemCodeL" : "RedeemCodeP";
-        var item = Resources.Load<GameObject>(path);
-        s_RedeemObj = UnityEngine.Object.Instantiate(item);
+        var prefab = Resources.Load<GameObject>(path);
+        s_RedeemObj = UnityEngine.Object.Instantiate(prefab);
         RedeemCodeScript script = s_RedeemObj.GetComponent<RedeemCodeScript>();
         script.transform.SetParent(renderCanvas.transform);
         script.transform.localScale = Vector3.one;
