@@ -98,12 +98,12 @@ public class NativeAdUI : MonoBehaviour
 
         _bottom.gameObject.SetActive(true);
         WJUtils.HideAds();
-        var jsonArray = info.Split('#');
-        _nativeAdId = jsonArray[0];
-        var micaoId = jsonArray[1];
-        var desc = jsonArray[2];
-        var imageUrl = jsonArray[3];
-        var title = jsonArray[4];
+        var fields = info.Split('#');
+        _nativeAdId = fields[0];
+        var micaoId = fields[1];
+        var desc = fields[2];
+        var imageUrl = fields[3];
+        var title = fields[4];
         _textTitle.text = title;
         _textDesc.text = desc;
         _textInstallButton.text = "查看广告";
@@ -149,7 +149,7 @@ public class NativeAdUI : MonoBehaviour
     /// Fetches the feed only when the manager holds no items, then rebuilds the list from whatever
     /// the manager holds.
     /// </summary>
-    System.Collections.IEnumerator SyncPromotionGames(string url)
+    IEnumerator SyncPromotionGames(string url)
     {
         if (PromotionItemManager.Get.TotalItemCount == 0)
         {
@@ -208,10 +208,10 @@ public class NativeAdUI : MonoBehaviour
         //根据数据库加载预制体
         for (int j = 0; j < PromotionItemManager.Get.TotalItemCount; j++)
         {
-            //串件预制体
+            //创建预制体
             PromotionGameItem listItem = Instantiate(_templateListItem, _listRoot);
             listItem.gameObject.SetActive(true);
-            listItem.GetComponent<PromotionGameItem>().Init(j);
+            listItem.Init(j);
         }
     }
 

@@ -63,7 +63,7 @@ public class PromotionGameUI : MonoBehaviour
         StartCoroutine(DelayShowCloseButton());
     }
 
-    System.Collections.IEnumerator SyncPromotionGames(string url)
+    IEnumerator SyncPromotionGames(string url)
     {
         //创建GET请求
         using (UnityWebRequest www = UnityWebRequest.Get(url))
@@ -111,10 +111,10 @@ public class PromotionGameUI : MonoBehaviour
                     //根据数据库加载预制体
                     for (int j = 0; j < infoData.Count; j++)
                     {
-                        //串件预制体
+                        //创建预制体
                         PromotionGameItem listItem = Instantiate(_templateListItem, _listRoot);
                         listItem.gameObject.SetActive(true);
-                        listItem.GetComponent<PromotionGameItem>().Init(j);
+                        listItem.Init(j);
                     }
                 }
                 else
@@ -146,5 +146,5 @@ public class PromotionGameUI : MonoBehaviour
     {
         yield return new WaitForSeconds(2f);
         _btnClose.gameObject.SetActive(true);
-        }
+    }
 }
