@@ -15,7 +15,7 @@ public class PromotionItemManager : MonoBehaviour
     public int DownloadIconCount;
     System.Action mOnRefreshFinished;
     float mDataLoadLeftTime;
-    bool mIsWaittingRefreshData;
+    bool mIsWaitingRefreshData;
     bool mIsWaitLoadingMoreData;
     public static string FeedUrl = "https://promo-source.example/getpromoinfo?appid=YOUR_APP_ID";
     string url = FeedUrl;
@@ -28,7 +28,7 @@ public class PromotionItemManager : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = FindObjectOfType(typeof(PromotionItemManager)) as PromotionItemManager;
+                instance = FindObjectOfType<PromotionItemManager>();
             }
             return instance;
         }
@@ -114,21 +114,21 @@ public class PromotionItemManager : MonoBehaviour
     /// <summary>
     /// Calls the callback about one second later from Update; no data is fetched.
     /// </summary>
-    public void RequestRefreshDataList(System.Action onReflushFinished)
+    public void RequestRefreshDataList(System.Action onRefreshFinished)
     {
         mDataLoadLeftTime = 1f;
-        mOnRefreshFinished = onReflushFinished;
-        mIsWaittingRefreshData = true;
+        mOnRefreshFinished = onRefreshFinished;
+        mIsWaitingRefreshData = true;
     }
 
     public void Update()
     {
-        if (mIsWaittingRefreshData)
+        if (mIsWaitingRefreshData)
         {
             mDataLoadLeftTime -= Time.deltaTime;
             if (mDataLoadLeftTime <= 0)
             {
-                mIsWaittingRefreshData = false;
+                mIsWaitingRefreshData = false;
                 if (mOnRefreshFinished != null)
                     mOnRefreshFinished();
             }

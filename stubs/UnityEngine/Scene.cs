@@ -43,8 +43,7 @@ namespace UnityEngine
             return (T)map[original];
         }
 
-        public static Object FindObjectOfType(Type type) => Engine.SceneComponents().FirstOrDefault(type.IsInstanceOfType);
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static T FindObjectOfType<T>() where T : Object => Engine.SceneComponents().OfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.SceneComponents().OfType<T>().ToArray();
     }
 
