@@ -29,7 +29,7 @@ public class BonusItemScript : MonoBehaviour
     private Sprite blockBgSprite;
     private Sprite itemBgSprite;
     private Sprite hBlockBgSprite;
-    private Sprite hItemBgSpriteSprite;
+    private Sprite hItemBgSprite;
     private string layerName;
 	private Action mOnClickRightGift;
 	private Func<IEnumerator> mOnGiftFinishMove;
@@ -90,7 +90,7 @@ public class BonusItemScript : MonoBehaviour
         this.itemBgSprite = itemBg.sprite;
 
         hBlockBgSprite = blockBgSprite;
-        hItemBgSpriteSprite = itemBgSprite;
+        hItemBgSprite = itemBgSprite;
 
         if (state == ItemState.PreGot)
 		{
@@ -193,7 +193,7 @@ public class BonusItemScript : MonoBehaviour
 
         // The gift grows to fit C.ITEM_BOUND at full scale, compared with 0.95 of the slot in
         // Show.
-        Rect rect = (item.texture as Texture2D).BestFit(C.ITEM_BOUND.x, C.ITEM_BOUND.y, 1f);
+        Rect rect = item.texture.BestFit(C.ITEM_BOUND.x, C.ITEM_BOUND.y, 1f);
         float time = 0.7f;
         item.rectTransform.DOSizeDelta(rect.size, time).SetEase(Ease.Linear);       
         yield return item.rectTransform.DOAnchorPos(Vector2.up * 35, time).SetEase(Ease.OutExpo).WaitForCompletion();     
@@ -226,7 +226,7 @@ public class BonusItemScript : MonoBehaviour
 				StartCoroutine(SetGotState());
 				break;
 			case ItemState.PreGot:
-                itemBg.sprite = hItemBgSpriteSprite;
+                itemBg.sprite = hItemBgSprite;
                 blockBg.sprite = hBlockBgSprite;
                 mask.gameObject.SetActive(false);
                 rightMark.transform.localScale = Vector3.zero;
